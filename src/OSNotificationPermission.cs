@@ -1,0 +1,9 @@
+/// <summary>
+/// Notification permission state; 0 means the user has not yet been asked.
+/// </summary>
+public enum OSNotificationPermission
+{
+    NotDetermined = 0,
+    Authorized = 1,
+    Denied = 2
+}
