@@ -634,8 +634,8 @@ public class SceneController : MonoBehaviour
     /// </summary>
     void resetLevel()
     {
-        fpsCamera.transform.localPosition = RotateCam.camPositions[HomeController.currentLevel - 1];
-        fpsCamera.transform.rotation = RotateCam.camRotations[HomeController.currentLevel - 1];
+        fpsCamera.transform.localPosition = RotateCam1.camPositions[HomeController.currentLevel - 1];
+        fpsCamera.transform.rotation = RotateCam1.camRotations[HomeController.currentLevel - 1];
         setButtlesBottles();
         score = 0;
         scoreText1.text = score.ToString("00");
