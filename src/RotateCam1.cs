@@ -220,7 +220,7 @@ private Vector3 firstpoint; //change type on Vector3 since you work in 3d space
 				yAngle = Mathf.Clamp(yAngle, minVerticle, maxVerticle);
 				xAngle = Mathf.Clamp(xAngle, minHorizontal, maxHorizontal);
 				
-				if(Application.loadedLevelName.Equals("Level1")){
+				if(Application.loadedLevelName.Equals("Level1") || Application.loadedLevelName.Equals("Level14")){
 					// The yaw offset is chosen from the saved "CurrentLevel" preference (default
 					// 1), while Start indexes the tables by HomeController.currentLevel.
 					if(PlayerPrefs.GetInt("CurrentLevel",1)==1){
@@ -233,7 +233,7 @@ private Vector3 firstpoint; //change type on Vector3 since you work in 3d space
 						transform.rotation = Quaternion.Euler (yAngle, xAngle, 0.0f);	
 					}
 				}
-				else if(Application.loadedLevelName.Equals("Level5")){
+				else if(Application.loadedLevelName.Equals("Level4") || Application.loadedLevelName.Equals("Level7")){
 					if(PlayerPrefs.GetInt("CurrentLevel",1)==20){
 						transform.rotation = Quaternion.Euler (yAngle, -118.45f+xAngle, 0.0f);			
 					}else if(PlayerPrefs.GetInt("CurrentLevel",1)==7){

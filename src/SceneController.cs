@@ -274,9 +274,12 @@ public class SceneController : MonoBehaviour
         setButtlesBottles();
         score = 0;
         scoreText1.text = "00";
+        // The top bar is shared across levels, so the handlers of earlier levels are cleared first.
+        pauseButton.onClick.RemoveAllListeners();
         pauseButton.onClick.AddListener(pauseGame);
         // Child 6 of the top bar is the panel that pauseGame shows; its button leaves for the home
         // scene.
+        TopGameObject.transform.GetChild(6).GetComponent<Button>().onClick.RemoveAllListeners();
         TopGameObject.transform.GetChild(6).GetComponent<Button>().onClick.AddListener(() =>
         {
             StartCoroutine(BackToHome());
@@ -430,11 +433,12 @@ public class SceneController : MonoBehaviour
     }
     /// <summary>
     /// Plays the break effect for the bottle in collideObject, scores 10 at once and removes the
-    /// bottle after 1.1 s. collideObject is a single field, so a second hit within that time takes
-    /// it over and the first bottle's particle child is never turned off.
+    /// bottle after 1.1 s. The bottle is kept in a local, as a second hit within that time takes
+    /// the collideObject field over.
     /// </summary>
     IEnumerator startBottleAnimation()
     {
+        GameObject collideObject = this.collideObject;
 
         collideObject.transform.GetChild(0).gameObject.SetActive(true);
         // Tints the particles with the bottle's own material colour.
@@ -537,8 +541,9 @@ public class SceneController : MonoBehaviour
             lable.gameObject.GetComponent<Image>().sprite = SceneController.Instance.buttonsSprites[2];
         }
         tScoreText.text = "TotalScore: " + PlayerPrefs.GetInt("TotleScore", 0).ToString("00");
-        // Listeners are added each time the dialog opens, and this one is never removed, so the
-        // home button's handlers pile up across rounds.
+        // The dialog is shared across rounds and levels, so earlier handlers are cleared and one tap
+        // runs only this round's homeButtonClick.
+        homeButton.onClick.RemoveAllListeners();
         homeButton.onClick.AddListener(homeButtonClick);
         // Clears earlier handlers so that one tap runs nextButtonClick only once.
         nextButton.onClick.RemoveAllListeners();
