@@ -119,12 +119,12 @@ public static class Game
         return screen.ToString();
     }
 
-    static string Label(Transform holder) => (holder.GetComponent<Text>() ?? holder.GetChild(0).GetComponent<Text>()).text;
+    public static string Label(Transform holder) => (holder.GetComponent<Text>() ?? holder.GetChild(0).GetComponent<Text>()).text;
 
     /// <summary>While the end dialog shows, its panel takes the taps meant for what lies under it.</summary>
     static GameObject Uncovered(GameObject button) => HomeController.dialogGameObject.activeInHierarchy ? null : button;
 
-    static Transform DialogPart(string path) => HomeController.dialogGameObject.transform.Find("DialogPanel/Frame/" + path);
+    public static Transform DialogPart(string path) => HomeController.dialogGameObject.transform.Find("DialogPanel/Frame/" + path);
 
     /// <summary>
     /// A tap on a button that shows; then two frames, so that a scene it loads has started, and more
@@ -253,7 +253,11 @@ public static class Game
         controller.fpsCamera = camera;
         controller.bottleAudio = Add("BottleAudio").AddComponent<AudioSource>();
         controller.gunAudio = Add("GunAudio").AddComponent<AudioSource>();
-        Add(scene == "Level3" ? "Content" : scene == "Level4" ? "Level8_19Content" : "Scenery");
+        // The root that several of the scene's layouts share.
+        if (scene == "Level3" || scene == "Level4")
+        {
+            Add(scene == "Level3" ? "Content" : "Level8_19Content");
+        }
         foreach (int level in levels)
         {
             GameObject content = Add("Level" + level + "Content");

@@ -48,11 +48,9 @@ public class GameTests
         Enumerable.Range(0, shots).ToList().ForEach(shot => Play("fire"));
     }
 
-    static string Top(int child) => HomeController.TopGameObject.transform.GetChild(child).GetChild(0).GetComponent<Text>().text;
+    static string Top(int child) => Game.Label(HomeController.TopGameObject.transform.GetChild(child));
 
-    static Transform DialogPart(string path) => HomeController.dialogGameObject.transform.Find("DialogPanel/Frame/" + path);
-
-    static string Sprite(string path) => DialogPart(path).GetComponent<Image>().sprite.name;
+    static string Sprite(string path) => Game.DialogPart(path).GetComponent<Image>().sprite.name;
 
     static float Yaw => SceneController.Instance.fpsCamera.transform.eulerAngles.y;
 
@@ -178,7 +176,7 @@ public class GameTests
         Start(level);
         ClearRound();
         Assert.Equal(label, Sprite("Lable"));
-        Assert.Equal(next, DialogPart("NextLevelButton").gameObject.activeInHierarchy);
+        Assert.Equal(next, Game.DialogPart("NextLevelButton").gameObject.activeInHierarchy);
         Assert.Equal(currentLevel, PlayerPrefs.GetInt("CurrentLevel", 1));
         if (unlocked != null)
         {
@@ -186,7 +184,7 @@ public class GameTests
         }
         int score = int.Parse(Top(3));
         Assert.Equal(100 + score, PlayerPrefs.GetInt("TotleScore"));
-        Assert.Equal("TotalScore: " + (100 + score), DialogPart("Image1/TotalScoreText").GetComponent<Text>().text);
+        Assert.Equal("TotalScore: " + (100 + score), Game.DialogPart("Image1/TotalScoreText").GetComponent<Text>().text);
         Assert.True(GoogleMobileAdsScript.Instance.rewardBasedVideo.IsLoaded());
     }
 
@@ -203,7 +201,7 @@ public class GameTests
         }
         Miss(int.Parse(Top(2)));
         Assert.Equal(homeSprite, Sprite("HomeButton"));
-        Assert.Equal(completedBefore, DialogPart("Image1/videoMsgText").gameObject.activeInHierarchy);
+        Assert.Equal(completedBefore, Game.DialogPart("Image1/videoMsgText").gameObject.activeInHierarchy);
         Play("home");
         Assert.Equal(scene, Application.loadedLevelName);
         if (completedBefore)
