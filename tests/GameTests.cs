@@ -257,11 +257,17 @@ public class GameTests
     }
 
     [Theory]
-    [InlineData("home")]
-    [InlineData("leave")]
-    public void J10_HomeDropsTheSharedObjectsAndPlaysAgain(string way)
+    [InlineData("home", false)]
+    [InlineData("leave", false)]
+    [InlineData("leave", true)]
+    public void J10_HomeDropsTheSharedObjectsAndPlaysAgain(string way, bool secondLevel)
     {
         Start(1);
+        if (secondLevel)
+        {
+            ClearRound();
+            Play("next", "ok");
+        }
         GameObject top = HomeController.TopGameObject;
         Play(way == "home" ? "wait 20" : "pause", way);
         Assert.Equal("Home", Application.loadedLevelName);

@@ -121,9 +121,13 @@ namespace UnityEngine
     {
         internal bool started;
 
-        /// <summary>Runs to the first yield at once; the frames resume it later.</summary>
+        /// <summary>Runs to the first yield at once; the frames resume it later. A destroyed behaviour can't start one.</summary>
         public void StartCoroutine(IEnumerator routine)
         {
+            if (destroyed)
+            {
+                throw new InvalidOperationException("The " + GetType().Name + " has been destroyed but is still used.");
+            }
             Routine started = new Routine { owner = this, steps = routine };
             if (started.Step())
             {
