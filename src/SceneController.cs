@@ -451,9 +451,10 @@ public class SceneController : MonoBehaviour
 
         score = score + 10;
         scoreText1.text = score.ToString("00");
-        // Marks the final bottle before the delay so that neither running out of shots nor running
-        // out of time ends the round in the meantime.
-        if (bottleCount == 1) { lastBottle = true; }
+        // Marks the final bottle, or the hit that leaves no bottle standing while earlier breaks still
+        // run, before the delay so that neither running out of shots nor running out of time ends
+        // the round in the meantime.
+        if (bottleCount == 1 || Array.TrueForAll(bottlesObject, bottle => !bottle.GetComponent<MeshCollider>().enabled)) { lastBottle = true; }
         yield return new WaitForSeconds(1.1f);
         bottleCount--;
         NoOfBottlesText.text = bottleCount.ToString("00");

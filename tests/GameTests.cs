@@ -326,13 +326,13 @@ public class GameTests
     }
 
     [Theory]
-    [InlineData(true, "complete")]
-    [InlineData(false, "fail")]
-    public void LastShotOnTheLastBottleIsNoFailure(bool waitForTheCount, string label)
+    [InlineData(true)]
+    [InlineData(false)]
+    public void LastShotOnTheLastBottleIsNoFailure(bool waitForTheCount)
     {
         Start(14);
         Enumerable.Range(0, 5).ToList().ForEach(shot => Play("fire"));
         Play(waitForTheCount ? "wait 2" : "wait 0", "fire", "wait 2");
-        Assert.Equal(label, Sprite("Lable"));
+        Assert.Equal("complete", Sprite("Lable"));
     }
 }
