@@ -26,10 +26,16 @@ public class GameTests
 
     static void Play(params string[] commands) => commands.ToList().ForEach(command => Game.Do(command));
 
-    static void Start(int level)
+    /// <summary>Opens the level past its objective; thenNext clears it and goes on to the next one.</summary>
+    static void Start(int level, bool thenNext = false)
     {
         PlayerPrefs.SetInt("Level" + level + "Lock", 0);
         Play("play " + level, "ok");
+        if (thenNext)
+        {
+            ClearRound();
+            Play("next", "ok");
+        }
     }
 
     /// <summary>Shoots every bottle of the round, waiting for the count to drop before the last shot.</summary>
@@ -193,12 +199,7 @@ public class GameTests
     [InlineData(false, "home", "Home", null)]
     public void J7_OutOfShotsOffersTheVideoOnlyWhenLoaded(bool completedBefore, string homeSprite, string scene, string shots)
     {
-        Start(1);
-        if (completedBefore)
-        {
-            ClearRound();
-            Play("next", "ok");
-        }
+        Start(1, completedBefore);
         Miss(int.Parse(Top(2)));
         Assert.Equal(homeSprite, Sprite("HomeButton"));
         Assert.Equal(completedBefore, Game.DialogPart("Image1/videoMsgText").gameObject.activeInHierarchy);
@@ -262,12 +263,7 @@ public class GameTests
     [InlineData("leave", true)]
     public void J10_HomeDropsTheSharedObjectsAndPlaysAgain(string way, bool secondLevel)
     {
-        Start(1);
-        if (secondLevel)
-        {
-            ClearRound();
-            Play("next", "ok");
-        }
+        Start(1, secondLevel);
         GameObject top = HomeController.TopGameObject;
         Play(way == "home" ? "wait 20" : "pause", way);
         Assert.Equal("Home", Application.loadedLevelName);
@@ -282,12 +278,7 @@ public class GameTests
     [InlineData(true)]
     public void J11_PauseFreezesAndIgnoresShots(bool secondLevel)
     {
-        Start(1);
-        if (secondLevel)
-        {
-            ClearRound();
-            Play("next", "ok");
-        }
+        Start(1, secondLevel);
         string shots = Top(2);
         Play("pause", "fire", "wait 3");
         Assert.Equal(0, Time.timeScale);
