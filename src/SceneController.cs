@@ -348,7 +348,7 @@ public class SceneController : MonoBehaviour
             NoOfBulletsText.text = SceneController.noOfBullets.ToString("00");
             // A hit on the last bottle sets lastBottle before its count drops, so spending the
             // last shot on it does not show a failure.
-            if (SceneController.noOfBullets < 1 && dialogGameObject.active == false && !lastBottle && !lastBottle)
+            if (SceneController.noOfBullets < 1 && dialogGameObject.active == false && !lastBottle)
             {
                 // Offers the advert for more shots only when a rewarded video is already loaded;
                 // otherwise it is a plain failure.
