@@ -426,7 +426,6 @@ public class SceneController : MonoBehaviour
     /// </summary>
     IEnumerator startAnimation()
     {
-        float curYrot = Gun.transform.eulerAngles.z;
         Gun.transform.eulerAngles = new Vector3(Gun.transform.eulerAngles.x, Gun.transform.eulerAngles.y, Gun.transform.eulerAngles.z - 4.094f);
         yield return new WaitForSeconds(0.08f);
         Gun.transform.eulerAngles = new Vector3(Gun.transform.eulerAngles.x, Gun.transform.eulerAngles.y, -16.406f);
@@ -647,10 +646,8 @@ public class SceneController : MonoBehaviour
         scoreText1.text = score.ToString("00");
         NoOfBulletsText.text = noOfBullets.ToString("00");
         NoOfBottlesText.text = bottleCount.ToString("00");
-        int i = 0;
         foreach (GameObject bottle in bottlesObject)
         {
-            i++;
             bottle.SetActive(true);
             bottle.GetComponent<MeshRenderer>().enabled = true;
             bottle.GetComponent<MeshCollider>().enabled = true;
