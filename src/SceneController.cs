@@ -84,7 +84,7 @@ public class SceneController : MonoBehaviour
         Instance = this;
         GoogleMobileAdsScript.Instance.RequestInterstitial();
         playFlag = true;
-        ObjectivePanel = GameObject.Find("Canvas").gameObject.transform.GetChild(2).gameObject;
+        ObjectivePanel = GameObject.Find("Canvas").transform.GetChild(2).gameObject;
         // The game stays frozen until the OK button on the objective panel sets timeScale back to
         // 1.
         Time.timeScale = 0.0F;
@@ -495,14 +495,14 @@ public class SceneController : MonoBehaviour
             // back to level 1 and the home button is centred.
             if (HomeController.currentLevel == 20)
             {
-                lable.gameObject.GetComponent<Image>().sprite = SceneController.Instance.buttonsSprites[7];
+                lable.sprite = SceneController.Instance.buttonsSprites[7];
                 nextButton.gameObject.SetActive(false);
                 PlayerPrefs.SetInt("CurrentLevel", 1);
                 homeButton.GetComponent<RectTransform>().anchoredPosition = new Vector3(0, 37, 0);
             }
             else
             {
-                lable.gameObject.GetComponent<Image>().sprite = SceneController.Instance.buttonsSprites[1];
+                lable.sprite = SceneController.Instance.buttonsSprites[1];
                 nextButton.gameObject.SetActive(true);
                 homeButton.GetComponent<RectTransform>().anchoredPosition = new Vector3(-51.50002f, 36.6f, 0);
             }
@@ -538,7 +538,7 @@ public class SceneController : MonoBehaviour
                 homeButton.GetComponent<RectTransform>().sizeDelta = new Vector2(99, 99);
             }
             nextButton.gameObject.GetComponent<Image>().sprite = SceneController.Instance.buttonsSprites[0];
-            lable.gameObject.GetComponent<Image>().sprite = SceneController.Instance.buttonsSprites[2];
+            lable.sprite = SceneController.Instance.buttonsSprites[2];
         }
         tScoreText.text = "TotalScore: " + PlayerPrefs.GetInt("TotleScore", 0).ToString("00");
         // The dialog is shared across rounds and levels, so earlier handlers are cleared and one tap
@@ -601,7 +601,7 @@ public class SceneController : MonoBehaviour
                 {
                     // The text is updated only while time is positive, so it never shows a
                     // negative number.
-                    timerText.text = "" + Mathf.Round(timerTime).ToString("00");
+                    timerText.text = Mathf.Round(timerTime).ToString("00");
                 }
             }
             else if (timerTime < 0f && lastBottle == false)
