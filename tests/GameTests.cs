@@ -64,7 +64,7 @@ public class GameTests
     [InlineData(1, false, "Level1")]
     [InlineData(5, false, "Home")]
     [InlineData(5, true, "Level5")]
-    public void J1_HomeStartsOpenLevelsOnly(int level, bool unlocked, string scene)
+    public void HomeStartsOpenLevelsOnly(int level, bool unlocked, string scene)
     {
         if (unlocked)
         {
@@ -81,7 +81,7 @@ public class GameTests
     [InlineData(12, "Level3", "Bottles : 6", "Bullets : 8", "Time : 20")]
     [InlineData(15, "Level5", "Bottles : 8", "Bullets : 18", "Time : 50")]
     [InlineData(20, "Level4", "Bottles : 13", "Bullets : 18", "Time : 45")]
-    public void J2_RoundIsSetUpForTheLevelInItsScene(int level, string scene, string bottles, string bullets, string time)
+    public void RoundIsSetUpForTheLevelInItsScene(int level, string scene, string bottles, string bullets, string time)
     {
         PlayerPrefs.SetInt("Level" + level + "Lock", 0);
         Play("play " + level, "wait 3");
@@ -93,7 +93,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J3_OkHidesTheObjectiveAndRunsTheTimer()
+    public void OkHidesTheObjectiveAndRunsTheTimer()
     {
         Play("play 1", "ok", "wait 2");
         Assert.Null(GameObject.Find("OKButton"));
@@ -105,7 +105,7 @@ public class GameTests
     [InlineData(1, 0, -1920, 182.2f, 11)]
     [InlineData(20, 108, 0, 259.55f, 0)]
     [InlineData(7, -108, 0, 257.85f, 0)]
-    public void J4_DragTurnsFromTheStartViewWithinTheLimits(int level, int dx, int dy, float yaw, float pitch)
+    public void DragTurnsFromTheStartViewWithinTheLimits(int level, int dx, int dy, float yaw, float pitch)
     {
         Game.Start(1080, 1920);
         Start(level);
@@ -117,7 +117,7 @@ public class GameTests
     [Theory]
     [InlineData("pause")]
     [InlineData("dialog")]
-    public void J4_NoTurningWhilePausedOrTheDialogShows(string cover)
+    public void NoTurningWhilePausedOrTheDialogShows(string cover)
     {
         Start(1);
         if (cover == "pause")
@@ -136,7 +136,7 @@ public class GameTests
     [InlineData(3, 1080, -8.6f)]
     [InlineData(3, 1440, -11.77f)]
     [InlineData(13, 1080, -23.26f)]
-    public void J4_StartPoseMovesCloserOnLowScreens(int level, int height, float z)
+    public void StartPoseMovesCloserOnLowScreens(int level, int height, float z)
     {
         Game.Start(height * 16 / 9, height);
         Start(level);
@@ -146,7 +146,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J5_FireBreaksTheBottleAhead()
+    public void FireBreaksTheBottleAhead()
     {
         Start(1);
         GameObject gun = SceneController.Instance.Gun;
@@ -164,7 +164,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J5_AMissStillSpendsTheShot()
+    public void AMissStillSpendsTheShot()
     {
         Start(1);
         Miss(1);
@@ -176,7 +176,7 @@ public class GameTests
     [InlineData(1, true, 1, "complete", "Level2Lock")]
     [InlineData(5, true, 5, "complete", "Level6Lock")]
     [InlineData(20, false, 1, "all levels complete", null)]
-    public void J6_CompletionSavesScoreAndUnlocksTheNextLevel(int level, bool next, int currentLevel, string label, string unlocked)
+    public void CompletionSavesScoreAndUnlocksTheNextLevel(int level, bool next, int currentLevel, string label, string unlocked)
     {
         PlayerPrefs.SetInt("TotleScore", 100);
         Start(level);
@@ -197,7 +197,7 @@ public class GameTests
     [Theory]
     [InlineData(true, "play", "Level3", "05")]
     [InlineData(false, "home", "Home", null)]
-    public void J7_OutOfShotsOffersTheVideoOnlyWhenLoaded(bool completedBefore, string homeSprite, string scene, string shots)
+    public void OutOfShotsOffersTheVideoOnlyWhenLoaded(bool completedBefore, string homeSprite, string scene, string shots)
     {
         Start(1, completedBefore);
         Miss(int.Parse(Top(2)));
@@ -213,7 +213,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J8_TimeOutFails()
+    public void TimeOutFails()
     {
         Start(1);
         Play("wait 15");
@@ -229,7 +229,7 @@ public class GameTests
     [InlineData(12, "Level3", 13)]
     [InlineData(14, "Level5", 15)]
     [InlineData(19, "Level4", 20)]
-    public void J9_NextOpensTheNextLevelInItsScene(int level, string scene, int next)
+    public void NextOpensTheNextLevelInItsScene(int level, string scene, int next)
     {
         Start(level);
         ClearRound();
@@ -244,7 +244,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J9_NextAfterAFailureRefillsTheRound()
+    public void NextAfterAFailureRefillsTheRound()
     {
         Start(1);
         Play("fire", "wait 2");
@@ -261,7 +261,7 @@ public class GameTests
     [InlineData("home", false)]
     [InlineData("leave", false)]
     [InlineData("leave", true)]
-    public void J10_HomeDropsTheSharedObjectsAndPlaysAgain(string way, bool secondLevel)
+    public void HomeDropsTheSharedObjectsAndPlaysAgain(string way, bool secondLevel)
     {
         Start(1, secondLevel);
         GameObject top = HomeController.TopGameObject;
@@ -276,7 +276,7 @@ public class GameTests
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
-    public void J11_PauseFreezesAndIgnoresShots(bool secondLevel)
+    public void PauseFreezesAndIgnoresShots(bool secondLevel)
     {
         Start(1, secondLevel);
         string shots = Top(2);
@@ -293,7 +293,7 @@ public class GameTests
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
-    public void J12_SoundOffStopsMusicAndBottleSound(bool soundOff)
+    public void SoundOffStopsMusicAndBottleSound(bool soundOff)
     {
         if (soundOff)
         {
@@ -307,7 +307,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J13_InterstitialIsShownOnNext()
+    public void InterstitialIsShownOnNext()
     {
         Start(1);
         ClearRound();
